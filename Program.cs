@@ -45,7 +45,6 @@ public static class Program
 		var player = GameObject.FindGameObjectWithTag("Player");
 		foreach (var o in GameObject.all.Where(o => o.activeSelf))
 		{
-			var animator = o.GetComponent<Animator>();
 			if (o.tag == "UI")
 			{
 				line += " " + o.name + ((o.GetComponent<Text>()?.text ?? o.GetComponent<Image>()?.fillAmount.ToString()) is string value ? "=" + value : "");
@@ -56,6 +55,7 @@ public static class Program
 			}
 			else if (o.name is "Enemy" or "Blood" or "Ragdoll")
 			{
+				var animator = o.GetComponent<Animator>();
 				line += $" | {o.name} {Vector3.Distance(o.transform.position, player.transform.position):0.##}" + (animator?.GetBool("Move") == true ? " Move" : "") + (animator?.GetBool("PlayerDead") == true ? " PlayerDead" : "");
 			}
 		}
