@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -65,10 +66,10 @@ public class EnemyMovement : MonoBehaviour
 	public virtual void Damage(string damage1)
 	{
 		string[] spartsDamage = damage1.Split(char.Parse(","));
-		float damage = float.Parse(spartsDamage[0]);
-		float x = float.Parse(spartsDamage[1]);
-		float y = float.Parse(spartsDamage[2]);
-		float z = float.Parse(spartsDamage[3]);
+		float damage = float.Parse(spartsDamage[0], CultureInfo.InvariantCulture);
+		float x = float.Parse(spartsDamage[1], CultureInfo.InvariantCulture);
+		float y = float.Parse(spartsDamage[2], CultureInfo.InvariantCulture);
+		float z = float.Parse(spartsDamage[3], CultureInfo.InvariantCulture);
 
 		currentHealth -= damage;
 		if (blood)

@@ -68,7 +68,7 @@ namespace UnityEngine
 		{
 			var receiver = components.First(c => c.GetType().GetMethod(methodName, Engine.flags) != null);
 			var method = receiver.GetType().GetMethod(methodName, Engine.flags);
-			method.Invoke(receiver, method.GetParameters().Select(p => Convert.ChangeType(value, p.ParameterType)).ToArray());
+			method.Invoke(receiver, method.GetParameters().Select(p => Convert.ChangeType(value, p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
 		}
 
 		internal void Wake()
@@ -251,7 +251,6 @@ namespace UnityEngine
 		public bool allowSceneActivation = true;
 	}
 
-	// A frame: time moves, a pending scene loads, due destroys (before Start), then Start and Update, and coroutines.
 	internal static class Engine
 	{
 		internal const float step = 0.125f;
@@ -310,7 +309,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName) => LoadScene(scenes.FindIndex(s => s.name == sceneName));
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => loading = new AsyncOperation { index = sceneBuildIndex };
 
-		// Keeps only the objects that DontDestroyOnLoad marked, then builds the scene and wakes it.
 		internal static void Load()
 		{
 			active = new Scene(loading.index, scenes[loading.index].name);

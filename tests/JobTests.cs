@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -99,11 +100,12 @@ public class JobTests
 	[Fact]
 	public void ShotsBleedAndKillAndMalformedShotsThrowFirst()
 	{
-		string screen = Run(Level, "wait 1\nEnemy.Damage 4,1,2,3\nEnemy.Damage 4", () => Assert.Equal(6, GameObject.Find("Enemy").GetComponent<EnemyMovement>().currentHealth),
-			"wait 0.875\nEnemy.Damage 6,0,0,0\nwait 2.75\nwait 0.125");
-		Assert.Contains("| Enemy 10 | Blood 3.74\nError: Index", screen);
-		Assert.Contains("| Enemy 8.25\nPlaying ZombieDeath", screen);
-		Assert.Contains("Ragdoll 8.25\nLevel: Counter=1 | health 10\n", screen);
+		CultureInfo.CurrentCulture = new("de-DE");
+		string screen = Run(Level, "wait 1\nEnemy.Damage 4.5,1,1.5,3\nEnemy.Damage 4", () => Assert.Equal(5.5, GameObject.Find("Enemy").GetComponent<EnemyMovement>().currentHealth),
+			"wait 0.875\nEnemy.Damage 5.5,0,0,0\nwait 2.75\nwait 0.125");
+		Assert.Contains("| Enemy 10 | Blood 3,5\nError: Index", screen);
+		Assert.Contains("| Enemy 8,25\nPlaying ZombieDeath", screen);
+		Assert.Contains("Ragdoll 8,25\nLevel: Counter=1 | health 10\n", screen);
 	}
 
 	[Fact]
