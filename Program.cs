@@ -24,7 +24,8 @@ public static class Program
 					string[] target = words[0].Split('.');
 					GameObject.Find(target[0]).SendMessage(target[1], words.ElementAtOrDefault(1));
 				}
-				for (float t = Engine.step; t <= (words[0] == "wait" ? float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) : Engine.step); t += Engine.step)
+				float seconds = words[0] == "wait" ? float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) : Engine.step;
+				for (float t = Engine.step; t <= seconds; t += Engine.step)
 				{
 					Engine.Frame();
 				}
@@ -38,7 +39,6 @@ public static class Program
 		GameObject.all.ToList().ForEach(o => o.DestroyNow());
 	}
 
-	// What the screen shows.
 	static void Show()
 	{
 		string line = SceneManager.GetActiveScene().name + (AudioListener.pause ? " (muted):" : ":");
