@@ -63,13 +63,13 @@ public class EnemyMovement : MonoBehaviour
 	/// Expects "damage,x,y,z". Fewer than four comma-separated parts, or a non-numeric part, throws
 	/// before any health is taken. The blood spawns at x,y,z, not at the enemy.
 	/// </summary>
-	public virtual void Damage(string damage1)
+	public virtual void Damage(string damageAndPosition)
 	{
-		string[] spartsDamage = damage1.Split(char.Parse(","));
-		float damage = float.Parse(spartsDamage[0], CultureInfo.InvariantCulture);
-		float x = float.Parse(spartsDamage[1], CultureInfo.InvariantCulture);
-		float y = float.Parse(spartsDamage[2], CultureInfo.InvariantCulture);
-		float z = float.Parse(spartsDamage[3], CultureInfo.InvariantCulture);
+		string[] damageParts = damageAndPosition.Split(',');
+		float damage = float.Parse(damageParts[0], CultureInfo.InvariantCulture);
+		float x = float.Parse(damageParts[1], CultureInfo.InvariantCulture);
+		float y = float.Parse(damageParts[2], CultureInfo.InvariantCulture);
+		float z = float.Parse(damageParts[3], CultureInfo.InvariantCulture);
 
 		currentHealth -= damage;
 		if (blood)
