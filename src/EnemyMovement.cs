@@ -89,7 +89,7 @@ public class EnemyMovement : MonoBehaviour
 		GameManager.Instance.ad.clip = GameManager.Instance.zombieDeathclip[UnityEngine.Random.Range(0, GameManager.Instance.zombieDeathclip.Length)];
 		GameManager.Instance.ad.Play();
 
-		GameObject rag = Instantiate(ragdoll, transform.position, transform.rotation) as GameObject;
+		GameObject rag = Instantiate(ragdoll, transform.position, transform.rotation);
 		// This counts the enemies still to kill. The level completes when it reaches zero.
 		GameManager.Instance.enemyDeathCount--;
 		GameManager.Instance.TotalEnemyText.text = GameManager.Instance.enemyDeathCount.ToString();

@@ -61,8 +61,8 @@ public class GameManager : MonoBehaviour
 		if (!gameOver && !levelComplate)
 		{
 			int spawnPointIndex = UnityEngine.Random.Range(0, spawnPoints.Length);
-			Transform spawnhPoint = spawnPoints[spawnPointIndex];
-			GameObject e = Instantiate(enemy[UnityEngine.Random.Range(0, enemy.Length)], spawnhPoint.position, spawnhPoint.rotation) as GameObject;
+			Transform spawnPoint = spawnPoints[spawnPointIndex];
+			GameObject e = Instantiate(enemy[UnityEngine.Random.Range(0, enemy.Length)], spawnPoint.position, spawnPoint.rotation);
 			e.transform.parent = this.transform;
 			e.name = "Enemy";
 		}
