@@ -7,7 +7,7 @@ public class FacebookAdManager : MonoBehaviour {
 
   private AudienceNetwork.InterstitialAd interstitialAd;
 
-  private bool isLoadedInterstitiale;
+  private bool isLoadedInterstitial;
 
 
 
@@ -39,21 +39,21 @@ public class FacebookAdManager : MonoBehaviour {
 
   void Start () {
     
-    RequestInterstitiale();
+    RequestInterstitial();
   }
 
-  private void RequestInterstitiale() {
+  private void RequestInterstitial() {
     adCount += 1;
     this.interstitialAd = new AudienceNetwork.InterstitialAd(interstitialId);
     this.interstitialAd.Register(this.gameObject);
     this.interstitialAd.InterstitialAdDidLoad = delegate() {
       Debug.Log("Interstitial ad loaded.");
-      isLoadedInterstitiale = true;
+      isLoadedInterstitial = true;
     };
     // A failed load requests a new ad at once, with no delay and no retry limit.
     this.interstitialAd.InterstitialAdDidFailWithError = delegate(string error) {
       Debug.Log("Interstitial ad failed to load with error: " + error);
-      this.RequestInterstitiale();
+      this.RequestInterstitial();
     };
     this.interstitialAd.LoadAd();
   }
@@ -62,22 +62,22 @@ public class FacebookAdManager : MonoBehaviour {
   {
     if(Application.internetReachability != NetworkReachability.NotReachable)
     {
-      StartCoroutine(ShowInterstitiale1());
+      StartCoroutine(ShowInterstitialWhenLoaded());
     }
   }
 
-  private IEnumerator ShowInterstitiale1()
+  private IEnumerator ShowInterstitialWhenLoaded()
   {
     // Waits until an ad loads, however long that takes. Several waiting calls can pile up, and
     // only one of them finds the flag still set.
-    yield return new WaitUntil(()=> isLoadedInterstitiale);
+    yield return new WaitUntil(()=> isLoadedInterstitial);
     yield return new WaitForSeconds(0.1f);
-    if (isLoadedInterstitiale)
+    if (isLoadedInterstitial)
     {
-      isLoadedInterstitiale = false;
+      isLoadedInterstitial = false;
       interstitialAd.Show();
       // Preloads the next ad so the following call has one ready.
-      RequestInterstitiale();
+      RequestInterstitial();
     }
   }
 
